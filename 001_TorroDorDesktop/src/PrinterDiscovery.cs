@@ -64,7 +64,9 @@ public static class PrinterDiscovery
         {
         }
 
-        return results.OrderBy(p => p.Ip, StringComparer.Ordinal).ToArray();
+        // All responders share the /24, so the last octet alone orders them by address; an ordinal
+        // string sort would put .10 before .7.
+        return results.OrderBy(p => IPAddress.Parse(p.Ip).GetAddressBytes()[3]).ToArray();
     }
 
     private static async Task ProbeAsync(

@@ -17,6 +17,8 @@ public sealed record DeviceLoginRequest(
 
 public sealed record LoginStoreChoice(long ServerId, string Slug, string Name);
 
+public sealed record StoreInfo(long ServerId, string Slug, string Name);
+
 public sealed class StoreSelectionRequiredException : Exception
 {
     /// <summary>

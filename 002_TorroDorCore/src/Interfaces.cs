@@ -24,6 +24,13 @@ public enum PaymentState
     Unknown
 }
 
+/// <summary>
+/// Prices and totals are whole kuruş, as <see cref="Money"/> holds them.
+/// </summary>
+public sealed record Product(long ServerId, string Name, long PriceCents);
+
+public sealed record CheckTicket(Guid Id, long TableServerId, string OpenedBy, CheckState State, long TotalCents);
+
 public interface ISessionStore
 {
     Task<DeviceSession?> LoadAsync(CancellationToken cancellationToken = default);

@@ -1,0 +1,23 @@
+using System.Windows;
+
+namespace TorroDor.Desktop;
+
+/// <summary>
+/// Started by <see cref="Program.Main"/> after Velopack's hooks, so App.xaml is compiled as a Page
+/// and WPF generates no Main of its own. Opens the printer search as a dialog, because its "Ekle"
+/// buttons set DialogResult, and shows the chosen printer before shutting down.
+/// </summary>
+public partial class App : Application
+{
+    protected override void OnStartup(StartupEventArgs e)
+    {
+        base.OnStartup(e);
+        var dialog = new PrinterSearchWindow();
+        if (dialog.ShowDialog() == true)
+        {
+            var printer = dialog.SelectedWindowsPrinter ?? $"{dialog.SelectedIp}:{dialog.SelectedPort}";
+            MessageBox.Show("Seçilen yazıcı: " + printer, "Yazıcı Ara");
+        }
+        Shutdown();
+    }
+}
