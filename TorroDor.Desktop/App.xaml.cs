@@ -3,9 +3,9 @@ using System.Windows;
 namespace TorroDor.Desktop;
 
 /// <summary>
-/// Started by <see cref="Program.Main"/> after Velopack's hooks, so App.xaml is compiled as a Page
-/// and WPF generates no Main of its own. Opens the printer search as a dialog, because its "Ekle"
-/// buttons set DialogResult, and shows the chosen printer before shutting down.
+/// Started by <see cref="Program.Main"/> after Velopack's hooks; the project's StartupObject passes
+/// over the Main that WPF generates for App.xaml. Opens the printer search as a dialog, because its
+/// "Ekle" buttons set DialogResult, and shows the chosen printer before shutting down.
 /// </summary>
 public partial class App : Application
 {
