@@ -1,5 +1,3 @@
-using System.Text.Json;
-
 namespace TorroDor.Core;
 
 public enum CheckState
