@@ -56,12 +56,14 @@ public static class PrinterDiscovery
                 await gate.WaitAsync(cancellationToken).ConfigureAwait(false); // bound concurrent connects
                 tasks.Add(ProbeAsync(candidate, gate, results, sync, cancellationToken));
             }
-            // On cancellation the catch below returns whatever probes had already reported, so a
-            // partial list is a normal result.
+            // On cancellation the catch below waits for the probes already started (they stop on
+            // the same token), then returns whatever they reported, so a partial list is a normal
+            // result.
             await Task.WhenAll(tasks).ConfigureAwait(false);
         }
         catch (OperationCanceledException)
         {
+            await Task.WhenAll(tasks).ConfigureAwait(false);
         }
 
         // All responders share the /24, so the last octet alone orders them by address; an ordinal
